@@ -12,8 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Alvario.Infrastructure.CustomAttributes;
-using Alvario.Infrastructure.MyComputer.FlashScanner.ResultModels;
 using Alvario.Infrastructure.TaskUtilities;
 using Task = System.Threading.Tasks.Task;
 

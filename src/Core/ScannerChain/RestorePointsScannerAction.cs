@@ -213,7 +213,7 @@ namespace Alvario.Modules.MyComputer.Core.ScannerChain
                 {
                     // A failure is recorded against the holder's data source and reported as
                     // unsuccessful progress. The loop then continues with the next point.
-                    cleanerResult.AddFailedToDeleteFiles(trashPathScannerResult.HolderTrashDataSourceScannerResult.TrashDataSource, new FileModel(trashPathRemain.Name, trashPathRemain.Size));
+                    cleanerResult.AddFailedToDeleteFiles(trashPathScannerResult.HolderTrashDataSourceScannerResult.TrashDataSource, new[] { new FileModel(trashPathRemain.Name, trashPathRemain.Size) });
                     ActionEventWrapper.RaiseCleaningProgressChanged(this, trashPathRemain.Size, 1, false);
                     Logger.LogError($"Exception on Cleaning Drive: {ex}");
                 }
