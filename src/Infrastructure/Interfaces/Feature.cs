@@ -1,0 +1,7 @@
+namespace Alvario.Infrastructure.Interfaces
+{
+    public enum Feature
+    {
+        Device
+    }
+}

@@ -1,0 +1,9 @@
+using Alvario.Infrastructure.TerminationProcesses.MetaData.Interface;
+
+namespace Alvario.Infrastructure.TerminationProcesses
+{
+    public interface IProcessesBundleKeeper
+    {
+        IProcessesBundleInfo ProcessesBundleInfo { get; }
+    }
+}
