@@ -16,9 +16,7 @@ namespace Alvario.Modules.MyComputer.Core.DataProvider
     {
         public Task<IEnumerable<TrashGroupScannerModel>> MapTrashItemsToScannerModels(List<TrashGroup> trashGroups, List<TrashDataSource> trashDataSources, CancellationToken cancellationToken, PauseToken pauseToken)
         {
-            return Task.Run<IEnumerable<TrashGroupScannerModel>>(
-                () => trashGroups.Where(trashGroup => trashGroup.Parent == null).Select(trashGroup => this.MapTrashGroup(trashGroup, trashGroups, trashDataSources)).ToList(),
-                cancellationToken);
+            return Task.Run<IEnumerable<TrashGroupScannerModel>>(() => trashGroups.Where(trashGroup => trashGroup.Parent == null).Select(trashGroup => this.MapTrashGroup(trashGroup, trashGroups, trashDataSources)).ToList());
         }
 
         private TrashGroupScannerModel MapTrashGroup(TrashGroup trashGroup, List<TrashGroup> trashGroups, List<TrashDataSource> trashDataSources)
