@@ -102,7 +102,8 @@ namespace Alvario.Modules.MyComputer.Tests
 
                 Assert.Equal(4, models.Count);
                 Assert.All(models, model => Assert.False(model.IsInvalid));
-                Assert.All(models, model => Assert.False(string.IsNullOrEmpty(model.Name)));
+                Assert.Equal(bed.Folder.Path("Temp/a"), models[0].Name);
+                Assert.All(models.Skip(1), model => Assert.NotEmpty(model.NameItems));
                 Assert.Equal("System.Temporary files", models[2].Name);
             }
         }
