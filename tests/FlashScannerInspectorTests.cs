@@ -1,4 +1,3 @@
-using Alvario.Infrastructure.Activation.Enums;
 using Alvario.Infrastructure.Activation.Services;
 using Alvario.Modules.MyComputer.FlashScanner.Model;
 using Alvario.Modules.MyComputer.FlashScanner.Services;
@@ -40,17 +39,6 @@ namespace Alvario.Modules.MyComputer.Tests
             inspector.Cancel();
             Assert.True(model.IsCancellationRequested);
             Assert.False(state.Result);
-        }
-
-        [Fact]
-        public void TheLicenceServiceRefusesEveryClean()
-        {
-            var inspector = new FlashScannerInspector(new FlashScannerModel(), new MyComputerActivationInspector());
-            ActivationInspectorCallBack? callBack = null;
-            inspector.InspectorCallBack = value => callBack = value;
-
-            Assert.False(inspector.ProposeCleanSomething(10, 1).Result);
-            Assert.Equal(ActivationInspectorCallBack.ActivationLimitReached, callBack);
         }
     }
 }

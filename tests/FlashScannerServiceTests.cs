@@ -162,6 +162,24 @@ namespace Alvario.Modules.MyComputer.Tests
         }
 
         [Fact]
+        public void ARefusedCleanLeavesTheRecycleBinFolderInPlace()
+        {
+            using (var bed = new ScannerTestBed("<TrashDataSource Key='RecycleBin' Name='Recycle bin'><TrashPath Group='System' DirectoryPath='{root}/victim' ActionKey='RecycleBinScannerAction' /></TrashDataSource>"))
+            {
+                bed.Folder.CreateFile("Bin/$R1.txt");
+                var victim = bed.Folder.CreateFile("victim/keep.txt");
+                var activationInspector = new MyComputerActivationInspector();
+                ActivationInspectorCallBack? callBack = null;
+                activationInspector.InspectorCallBack = value => callBack = value;
+
+                bed.Clean(bed.Scan().Result, activationInspector).Wait();
+
+                Assert.True(File.Exists(victim));
+                Assert.Equal(ActivationInspectorCallBack.ActivationLimitReached, callBack);
+            }
+        }
+
+        [Fact]
         public void LanguageFilesAreFoundThroughTheConsideredFolders()
         {
             using (var bed = new ScannerTestBed("<TrashDataSource Key='Languages' Name='Languages'><TrashPath Group='System' DirectoryPath='{root}/Lang' FileExtension='*.mo' ActionKey='LanguageScannerAction' /></TrashDataSource>"))

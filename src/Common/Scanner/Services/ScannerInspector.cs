@@ -48,7 +48,8 @@ namespace Alvario.Common.Scanner.Services
 
         /// <summary>
         /// The licence check: a clean goes on only while the tokens allow it and the activation
-        /// inspector agrees.
+        /// inspector agrees. A refusal cancels the tokens, so nothing more is cleaned until the
+        /// next reset.
         /// </summary>
         public async Task<bool> ProposeCleanSomething(long size, long count)
         {
@@ -57,7 +58,13 @@ namespace Alvario.Common.Scanner.Services
                 return false;
             }
 
-            return await this.ActivationInspector.ProposeCleanSomething(size, count).ConfigureAwait(false);
+            if (!await this.ActivationInspector.ProposeCleanSomething(size, count).ConfigureAwait(false))
+            {
+                this.CancellationTokenSource.Cancel();
+                return false;
+            }
+
+            return true;
         }
 
         /// <summary>
