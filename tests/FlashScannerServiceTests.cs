@@ -59,6 +59,24 @@ namespace Alvario.Modules.MyComputer.Tests
         }
 
         [Fact]
+        public void ATwoStarsPathSearchedInSubFoldersTakesEachFileOnce()
+        {
+            using (var bed = new ScannerTestBed("<TrashDataSource Key='Temp' Name='Temporary files'><TrashPath Group='System' DirectoryPath='{root}/Temp/**' FileExtension='*' IsSearchInSubDirectories='true' /></TrashDataSource>"))
+            {
+                var files = new[] { bed.Folder.CreateFile("Temp/a.tmp", 20), bed.Folder.CreateFile("Temp/sub/deeper/f.tmp", 10) };
+
+                var scannerResult = bed.Scan().Result;
+
+                Assert.Equal(files.OrderBy(file => file), ScannerTestBed.Files(scannerResult));
+                Assert.Equal(30, scannerResult.Size);
+                Assert.Equal(bed.Folder.Path("Temp"), ScannerTestBed.PathResults(scannerResult.TrashGroupScannerResults).Single().TrashPathRemains.Single().Name);
+                var cleanerResult = bed.Clean(scannerResult, new ScannerTestBed.TestActivationInspector(), true).Result;
+                Assert.Equal(2, cleanerResult.Count);
+                Assert.Equal(30, cleanerResult.Size);
+            }
+        }
+
+        [Fact]
         public void CleanDeletesTheFilesAndReportsTheOnesItCannot()
         {
             using (var bed = new ScannerTestBed(TemporaryFiles))

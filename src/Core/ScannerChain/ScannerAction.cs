@@ -91,13 +91,15 @@ namespace Alvario.Modules.MyComputer.Core.ScannerChain
 
         /// <summary>
         /// Scans the folders of ScanFolder, or of the expanded DirectoryPath when ScanFolder is
-        /// empty. The matching files of each folder become one remain named after the folder.
+        /// empty. The matching files of each folder become one remain named after the folder; a
+        /// file is taken only by the first folder that finds it.
         /// </summary>
         protected TrashPathScannerResult ExecuteDefaultScan(string userName, TrashPathScannerModel pathScannerModel, CancellationToken cancellationToken, PauseToken pauseToken)
         {
             var result = new TrashPathScannerResult(pathScannerModel);
             var trashPath = pathScannerModel.TrashPath;
             var folders = pathScannerModel.ScanFolder.Count > 0 ? new PathPatternSyntaxParser().ExecuteSyntaxParsing(pathScannerModel.ScanFolder) : this.ExpandDirectoryPath(trashPath, userName);
+            var takenFiles = new HashSet<string>();
             foreach (var folder in folders)
             {
                 pauseToken.WaitIfPausedSafe(cancellationToken);
@@ -115,7 +117,7 @@ namespace Alvario.Modules.MyComputer.Core.ScannerChain
                 try
                 {
                     var excludedFiles = new HashSet<string>(trashPath.ExcludePaths.SelectMany(excludePath => this.ExpandDirectoryPath(excludePath, userName).SelectMany(excludeFolder => this.GetFiles(excludePath, excludeFolder))), StringComparer.OrdinalIgnoreCase);
-                    var files = this.GetFiles(trashPath, folder).Where(file => !excludedFiles.Contains(file) && !this.ScannerIgnoreListController.GetIsItemIgnored(file)).Select(file => new FileModel(file, new FileInfo(file).Length)).ToList();
+                    var files = this.GetFiles(trashPath, folder).Where(file => !excludedFiles.Contains(file) && !this.ScannerIgnoreListController.GetIsItemIgnored(file) && takenFiles.Add(file)).Select(file => new FileModel(file, new FileInfo(file).Length)).ToList();
                     if (files.Count == 0 || this.ScannerIgnoreListController.GetIsItemIgnored(trashPath, folder))
                     {
                         continue;
