@@ -34,6 +34,10 @@ namespace Alvario.Modules.MyComputer.Tests
             Assert.Equal(new[] { "System", "Temporary files" }, dataSource.NameItems.Select(item => item.Value));
             Assert.True(Initialize(new ScannerIgnoreListItem { TrashGroupKey = "Applications", TrashDataSourceKey = "TemporaryFiles" }).IsInvalid);
 
+            var foundItem = Initialize(new ScannerIgnoreListItem { TrashGroupKey = "Applications", TrashDataSourceKey = "TemporaryFiles", TrashPath = "Temp" });
+            Assert.False(foundItem.IsInvalid);
+            Assert.Equal(new[] { "Applications", "Temporary files", "Temp" }, foundItem.NameItems.Select(item => item.Value));
+
             var unknown = Initialize(new ScannerIgnoreListItem { TrashGroupKey = "Unknown", CachedName = "Cached" });
             Assert.True(unknown.IsInvalid);
             Assert.Equal("Cached", unknown.Name);

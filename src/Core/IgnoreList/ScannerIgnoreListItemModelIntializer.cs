@@ -48,9 +48,9 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
 				return this.InitializeTrashGroup(scannerIgnoreListItemModel, scannerIgnoreListItem, trashGroups);
 			}
 
-			// Any entry with both keys is taken here, so the later branch for paths, actions or
-			// parameters is never reached, since its condition also needs both keys.
-			if (!string.IsNullOrEmpty(scannerIgnoreListItem.TrashGroupKey) && !string.IsNullOrEmpty(scannerIgnoreListItem.TrashDataSourceKey))
+			// An entry with both keys and no path is a data source in a category; one with a path
+			// goes on to the branch for paths.
+			if (!string.IsNullOrEmpty(scannerIgnoreListItem.TrashGroupKey) && !string.IsNullOrEmpty(scannerIgnoreListItem.TrashDataSourceKey) && string.IsNullOrEmpty(scannerIgnoreListItem.TrashPath))
 			{
 				return this.InitializeTrashDataSourceInTrashGroup(scannerIgnoreListItemModel, scannerIgnoreListItem, trashGroups, trashDataSources);
 			}
