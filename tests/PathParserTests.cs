@@ -20,6 +20,7 @@ namespace Alvario.Modules.MyComputer.Tests
                 Assert.Equal(new[] { folder.Path("a"), folder.Path("b") }, parser.ExecuteSyntaxParsing(folder.Path("*")).OrderBy(path => path));
                 Assert.Equal(new[] { folder.Path("a"), folder.Path("a/x"), folder.Path("a/x/deep") }, parser.ExecuteSyntaxParsing(folder.Path("a/**")).OrderBy(path => path));
                 Assert.Empty(parser.ExecuteSyntaxParsing(folder.Path("missing/*")));
+                Assert.Equal(new[] { Path.GetFullPath(folder.Path("a")), Path.GetFullPath(folder.Path("b")) }, parser.ExecuteSyntaxParsing(Path.GetFullPath(folder.Path("*"))).OrderBy(path => path));
             }
         }
 

@@ -40,10 +40,12 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
         public IEnumerable<string> ExecuteSyntaxParsing(string pathWithPatterns)
         {
             // Empty segments are dropped, so a leading separator does not create an empty first
-            // token.
+            // token; the leading separators of a rooted pattern (a slash root or a network share)
+            // start the path instead.
             string[] tokens = pathWithPatterns.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
+            string root = pathWithPatterns.Substring(0, pathWithPatterns.Length - pathWithPatterns.TrimStart(Path.DirectorySeparatorChar).Length);
 
-            var subResultPathes = this.ExecuteSyntaxParsingInternal(new [] { string.Empty }, tokens, 0);
+            var subResultPathes = this.ExecuteSyntaxParsingInternal(new [] { root }, tokens, 0);
 
             return ValidatePathes(subResultPathes);
         }

@@ -19,15 +19,16 @@ namespace Alvario.Modules.MyComputer.Core.PathParser.SyntaxParsers
 
             string resultPath;
 
-            // The first segment is taken as is, so a drive token like "C:" starts the path without
-            // a leading separator.
+            // The first segment is taken as is, but a drive token like "C:" gets its separator, so
+            // it names the root of the drive and not the drive's current directory.
             if (string.IsNullOrEmpty(currentPath))
             {
-                resultPath = token;
+                resultPath = token.EndsWith(Path.VolumeSeparatorChar.ToString()) ? token + Path.DirectorySeparatorChar : token;
             }
             else
             {
-                resultPath = String.Format("{0}{1}{2}", currentPath, Path.DirectorySeparatorChar, token);
+                // A root such as "C:\" or "/" already ends with a separator.
+                resultPath = currentPath.EndsWith(Path.DirectorySeparatorChar.ToString()) ? currentPath + token : String.Format("{0}{1}{2}", currentPath, Path.DirectorySeparatorChar, token);
             }
 
             resultPathes.Add(resultPath);
