@@ -152,8 +152,11 @@ namespace Alvario.Modules.MyComputer.Tests
                     var remains = ScannerTestBed.PathResults(scannerResult.TrashGroupScannerResults).Single().TrashPathRemains;
                     Assert.Equal(new[] { "Point 1", "Point 2" }, remains.Select(remain => remain.Name).OrderBy(name => name));
 
-                    bed.Clean(scannerResult, new ScannerTestBed.TestActivationInspector()).Wait();
+                    Directory.Delete(bed.Folder.Path("Restore/1"), true);
+                    var cleanerResult = bed.Clean(scannerResult, new ScannerTestBed.TestActivationInspector()).Result;
                     Assert.Equal(new[] { "3" }, Directory.GetDirectories(bed.Folder.Path("Restore")).Select(Path.GetFileName));
+                    Assert.Equal(1, cleanerResult.Count);
+                    Assert.Equal("Point 1", cleanerResult.FailedToDeleteFileModels.Single().FailderToDeleteFiles.Single().FullName);
                 }
                 finally
                 {

@@ -188,9 +188,12 @@ namespace Alvario.Modules.MyComputer.Core.ScannerChain
                     long value = Convert.ToInt64(trashPathRemain.AdditionalInfo);
                     if (!isFake)
                     {
-                        // The return value is not checked, so a point is counted as cleaned
-                        // whenever no exception is thrown.
-                        var ok = restorePointUtilities.RemoveRestorePoint(value);
+                        // A point that is not removed lands in the catch, so it is reported as
+                        // failed and not counted as cleaned.
+                        if (!restorePointUtilities.RemoveRestorePoint(value))
+                        {
+                            throw new InvalidOperationException($"Restore point {value} was not removed");
+                        }
                     }
                     else
                     {
