@@ -9,7 +9,7 @@ namespace Alvario.Modules.MyComputer.Converters
     {
         /// <summary>
         /// Null or exactly 0 bytes gives ZeroBytes, negative gives NA, and values from 1 to 1023
-        /// give only the byte unit without the number.
+        /// give the number with the byte unit.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -41,7 +41,7 @@ namespace Alvario.Modules.MyComputer.Converters
                 }
                 else if (byteSize > 0 && byteSize < 1024.0)
                 {
-                    returnValue = Localization_cytevik.SizeUnit_B;
+                    returnValue = string.Format("{0:##.##}", byteSize) + Localization_cytevik.SizeUnit_B;
                 }
             }
 
