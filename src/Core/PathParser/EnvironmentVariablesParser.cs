@@ -22,8 +22,10 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
             {
                 const Environment.SpecialFolder path = Environment.SpecialFolder.System;
                 // The system folder's root is taken as the system disc, so every fallback below is
-                // built on the drive Windows runs from.
-                return Directory.GetDirectoryRoot(Environment.GetFolderPath(path));
+                // built on the drive Windows runs from; when the system cannot report it, the drive
+                // this program runs from stands in for it.
+                var systemFolder = Environment.GetFolderPath(path);
+                return Directory.GetDirectoryRoot(string.IsNullOrWhiteSpace(systemFolder) ? AppDomain.CurrentDomain.BaseDirectory : systemFolder);
             }
         }
 
@@ -44,7 +46,7 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
             List<string> paths = new List<string>();
 
             // Empty entries are dropped, so doubled or trailing separators vanish and the rebuilt
-            // path never keeps them.
+            // path never keeps them, but for the one of a bare drive root such as "C:\".
             string[] strArray = specificPath.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
 
             List<string> strListSpecficFolderPath = new List<string>();
@@ -57,7 +59,7 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
                     {
                         // Placeholders are matched case-insensitively by lowering them before
                         // hashing.
-                        strListSpecficFolderPath = GetSpecificFolderPath(str.ToLower(), userName, isReplaceUserName);
+                        strListSpecficFolderPath = GetSpecificFolderPath(str.ToLowerInvariant(), userName, isReplaceUserName);
                         if (strListSpecficFolderPath.Count != 0)
                         {
                             break;
@@ -97,7 +99,7 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
                     buildPath = buildPath + pathToken + Path.DirectorySeparatorChar;
                 }
 
-                buildPath = RemoveLastDirectorySeparator(buildPath);
+                buildPath = RemoveAllLastDirectorySeparator(buildPath);
                 paths.Add(buildPath);
             }
             return paths;
@@ -175,7 +177,7 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
                         }
                     case Environment.SpecialFolder.LocalApplicationData:
                         {
-                            path = Path.Combine(GetRootSystemDisc, "UserData", userName, @"Local\Microsoft\Windows");
+                            path = Path.Combine(GetRootSystemDisc, "UserData", userName, @"Local");
                             break;
                         }
                     case Environment.SpecialFolder.Personal:
