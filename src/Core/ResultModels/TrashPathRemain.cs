@@ -16,6 +16,8 @@ namespace Alvario.Modules.MyComputer.Core.ResultModels
 	{		
 		private readonly List<FileModel> cleanFiles;
 
+		private readonly Dictionary<FileModel, long> cleanFileCounts = new Dictionary<FileModel, long>();
+
 		/// <summary>
 		/// Null is rejected here so the TrashPath and other pass-through members never see a null
 		/// model.
@@ -62,7 +64,9 @@ namespace Alvario.Modules.MyComputer.Core.ResultModels
 
 		public void AddCleanFile(string file, long size, long count)
 		{
-			this.cleanFiles.Add(new FileModel(file, size));
+			var fileModel = new FileModel(file, size);
+			this.cleanFiles.Add(fileModel);
+			this.cleanFileCounts[fileModel] = count;
 			this.Size += size;
 			this.Count += count;
 		}
@@ -78,9 +82,8 @@ namespace Alvario.Modules.MyComputer.Core.ResultModels
 				return;
 
 			this.Size -= fileModel.Size;
-			// Always subtracts one, even if the file was added with a larger count, so such
-			// entries leave Count too high when removed.
-			this.Count -= 1;
+			// A file added with a count takes that count away again; any other file counts one.
+			this.Count -= this.cleanFileCounts.TryGetValue(fileModel, out var count) ? count : 1;
 		}
 
 		public void AddCleanFile(FileModel file)
