@@ -112,22 +112,22 @@ namespace Alvario.Modules.MyComputer.Utilities.TrashGenerator.Generators.Directo
                 try
                 {
                     var pathToCreate = Path.Combine(path, searchPattertName);                    
-                    // The path is returned even if it existed already or creation failed, so later
-                    // segments still build under it.
-                    createdPaths.Add(pathToCreate);
+                    // The path is returned if it existed already or was created, so later segments
+                    // build only under directories that are there.
                     if (Directory.Exists(pathToCreate))
                     {
+                        createdPaths.Add(pathToCreate);
                         continue;
                     }
 
                     session.AddGeneratedDirectory(pathToCreate);
                     var newDirInfo = Directory.CreateDirectory(pathToCreate);
+                    createdPaths.Add(pathToCreate);
                 }
-                catch(ArgumentException ex)
+                catch(Exception ex)
                 {
                     session.RaiseErrorOccured(ex);
                 }
-                catch { }
             }
             return createdPaths;
         }
@@ -182,13 +182,13 @@ namespace Alvario.Modules.MyComputer.Utilities.TrashGenerator.Generators.Directo
                 return pathToCreate;
                 
             }
-            catch (ArgumentException ex)
+            catch (Exception ex)
             {
                 session.RaiseErrorOccured(ex);
             }
-            catch { }
 
-            // Reached only after a failure, so callers that catch it skip this name.
+            // Reached only after a failure, which the session has been told of, so callers that
+            // catch it skip this name.
             throw new InvalidOperationException();
         }
         #endregion        
