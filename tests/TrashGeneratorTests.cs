@@ -25,6 +25,9 @@ namespace Alvario.Modules.MyComputer.Tests
                 Assert.Equal(3, Directory.GetDirectories(folder.Path("junk")).Length);
                 Assert.Equal(1 + 3 + 3 * (3 + 0 + 1 + 2), session.GeneratedDirectories.Count);
                 Assert.Equal(session.GeneratedDirectories.Count, generatedEntries);
+
+                new DirectoriesGenerator().GenerateDirectories(Path.GetFullPath(folder.Path("rooted/*")), session);
+                Assert.Equal(3, Directory.GetDirectories(folder.Path("rooted")).Length);
             }
         }
 

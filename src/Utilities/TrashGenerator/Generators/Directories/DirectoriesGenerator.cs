@@ -28,9 +28,10 @@ namespace Alvario.Modules.MyComputer.Utilities.TrashGenerator.Generators.Directo
         public List<string> GenerateDirectories(string path, TrashGenerationSession session)
         {
             var pathTokens = path.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
-            // Starts from one empty prefix, so the first segment is used as it stands; an empty
-            // pattern returns that single empty string.
-            var result = new List<string> { string.Empty };
+            // Starts from the pattern's leading separators (a slash root or a network share), mostly
+            // none, so the first segment is used as it stands; an empty pattern returns that single
+            // empty string.
+            var result = new List<string> { path.Substring(0, path.Length - path.TrimStart(Path.DirectorySeparatorChar).Length) };
             foreach (var pathToken in pathTokens)
             {
                 var tempDirs = new List<string>();
@@ -67,7 +68,10 @@ namespace Alvario.Modules.MyComputer.Utilities.TrashGenerator.Generators.Directo
 
         private List<string> CreateDirsForDefaultTokent(string path, string token,TrashGenerationSession session)
         {
-            var dirToCreate = string.IsNullOrEmpty(path) ? token : $"{path}{Path.DirectorySeparatorChar}{token}";
+            // A drive token like "C:" gets its separator, so it names the root of the drive; a root
+            // such as "C:\" or "/" already ends with one.
+            var dirToCreate = string.IsNullOrEmpty(path) ? (token.EndsWith(Path.VolumeSeparatorChar.ToString()) ? token + Path.DirectorySeparatorChar : token)
+                              : path.EndsWith(Path.DirectorySeparatorChar.ToString()) ? path + token : $"{path}{Path.DirectorySeparatorChar}{token}";
             // An existing directory is passed on but never recorded, so only directories made here
             // are in the session.
             if(Directory.Exists(dirToCreate))
