@@ -1,4 +1,5 @@
 using Alvario.Common.Helper.IOHelper;
+using Alvario.Modules.MyComputer.Core.PathParser.SyntaxParsers;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,10 +69,8 @@ namespace Alvario.Modules.MyComputer.Utilities.TrashGenerator.Generators.Directo
 
         private List<string> CreateDirsForDefaultTokent(string path, string token,TrashGenerationSession session)
         {
-            // A drive token like "C:" gets its separator, so it names the root of the drive; a root
-            // such as "C:\" or "/" already ends with one.
-            var dirToCreate = string.IsNullOrEmpty(path) ? (token.EndsWith(Path.VolumeSeparatorChar.ToString()) ? token + Path.DirectorySeparatorChar : token)
-                              : path.EndsWith(Path.DirectorySeparatorChar.ToString()) ? path + token : $"{path}{Path.DirectorySeparatorChar}{token}";
+            // Joined as the path parser joins a literal segment, so a drive token names its root.
+            var dirToCreate = new DefaultTokenParser().ExecuteTokenParsing(path, token).Single();
             // An existing directory is passed on but never recorded, so only directories made here
             // are in the session.
             if(Directory.Exists(dirToCreate))
