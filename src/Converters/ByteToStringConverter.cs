@@ -13,7 +13,7 @@ namespace Alvario.Modules.MyComputer.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            string returnValue = Localization_cytevik.ZeroBytes;
+            string returnValue = Localization.ZeroBytes;
 
             if (value != null)
             {
@@ -23,25 +23,25 @@ namespace Alvario.Modules.MyComputer.Converters
 
                 if (byteSize < 0)
                 {
-                    return Localization_cytevik.NA;
+                    return Localization.NA;
                 }
                 else if (byteSize >= 1073741824.0)
                 {
                     // 1610612736 bytes divided by 1073741824 is 1.5, shown as "1.5" followed by
                     // the GB unit; "##.##" drops trailing zeros.
-                    returnValue = string.Format("{0:##.##}", byteSize / 1073741824.0) + Localization_cytevik.SizeUnit_GB;
+                    returnValue = string.Format("{0:##.##}", byteSize / 1073741824.0) + Localization.SizeUnit_GB;
                 }
                 else if (byteSize >= 1048576.0)
                 {
-                    returnValue = string.Format("{0:##.##}", byteSize / 1048576.0) + Localization_cytevik.SizeUnit_MB;
+                    returnValue = string.Format("{0:##.##}", byteSize / 1048576.0) + Localization.SizeUnit_MB;
                 }
                 else if (byteSize >= 1024.0)
                 {
-                    returnValue = string.Format("{0:##.##}", byteSize / 1024.0) + Localization_cytevik.SizeUnit_KB;
+                    returnValue = string.Format("{0:##.##}", byteSize / 1024.0) + Localization.SizeUnit_KB;
                 }
                 else if (byteSize > 0 && byteSize < 1024.0)
                 {
-                    returnValue = string.Format("{0:##.##}", byteSize) + Localization_cytevik.SizeUnit_B;
+                    returnValue = string.Format("{0:##.##}", byteSize) + Localization.SizeUnit_B;
                 }
             }
 

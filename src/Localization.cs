@@ -3,7 +3,7 @@ namespace Alvario
     /// <summary>
     /// The texts of the size converter.
     /// </summary>
-    public static class Localization_cytevik
+    public static class Localization
     {
         public static string ZeroBytes { get; } = "0 B";
 
