@@ -14,11 +14,11 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
 	/// </summary>
 	public class ScannerIgnoreListItemModelIntializer
 	{
-		private readonly ScannerModelsNameLocalizationProvider scannerModelsNameProvider;
+		private readonly ScannerModelsNameLocalizationProvider scannerModelsNameLocalizationProvider;
 
 		public ScannerIgnoreListItemModelIntializer()
 		{
-			this.scannerModelsNameProvider = new ScannerModelsNameLocalizationProvider();
+			this.scannerModelsNameLocalizationProvider = new ScannerModelsNameLocalizationProvider();
 		}
 
 		public ScannerIgnoreListItemModel InitializeScannerIgnoreListItemModel(ScannerIgnoreListItem scannerIgnoreListItem
@@ -72,7 +72,7 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
 			var matchingTrashGroup = trashGroups.FirstOrDefault(item => string.Equals(item.TrashKey, scannerIgnoreListItem.TrashGroupKey, StringComparison.OrdinalIgnoreCase));
 			if (matchingTrashGroup != null)
 			{
-				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameProvider.GetFullName(matchingTrashGroup);
+				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameLocalizationProvider.GetFullName(matchingTrashGroup);
 				resultScannerIgnoreListItemModel.DescriptionItems = new List<LocalizationPropertyItem> {new LocalizationPropertyItem(matchingTrashGroup.Description, matchingTrashGroup.DescriptionLocalizationKey)};
 				resultScannerIgnoreListItemModel.IsInvalid = false;
 			}
@@ -103,12 +103,12 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
 			// description items are set; the entry is valid either way.
 			if (string.IsNullOrEmpty(scannerIgnoreListItem.Parameter))
 			{
-				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameProvider.GetFullName(matchingTrashGroup, matchingTrashDataSource, "");
+				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameLocalizationProvider.GetFullName(matchingTrashGroup, matchingTrashDataSource, "");
 				resultScannerIgnoreListItemModel.DescriptionItems = new List<LocalizationPropertyItem> {new LocalizationPropertyItem(matchingTrashGroup.Description, matchingTrashGroup.DescriptionLocalizationKey)};
 			}
 			else if (!string.IsNullOrWhiteSpace(scannerIgnoreListItem.Name))
 			{
-				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameProvider.GetFullName(matchingTrashGroup, matchingTrashDataSource, scannerIgnoreListItem.Name);
+				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameLocalizationProvider.GetFullName(matchingTrashGroup, matchingTrashDataSource, scannerIgnoreListItem.Name);
 			}
 
 			resultScannerIgnoreListItemModel.IsInvalid = false;
@@ -146,12 +146,12 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
 				// This expects TrashPath to be non-null whenever Parameter is empty.
 				var matchingTrashPath = scannerIgnoreListItem.TrashPath.Split(new[] {'\\'}, StringSplitOptions.RemoveEmptyEntries)
 							  .LastOrDefault();
-				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameProvider.GetFullName(matchingTrashGroup, matchingTrashDataSource, matchingTrashPath);
+				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameLocalizationProvider.GetFullName(matchingTrashGroup, matchingTrashDataSource, matchingTrashPath);
 				resultScannerIgnoreListItemModel.DescriptionItems = new List<LocalizationPropertyItem> {new LocalizationPropertyItem(matchingTrashGroup.Description, matchingTrashGroup.DescriptionLocalizationKey)};
 			}
 			else if (!string.IsNullOrWhiteSpace(scannerIgnoreListItem.Name))
 			{
-				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameProvider.GetFullName(matchingTrashGroup, matchingTrashDataSource, scannerIgnoreListItem.Name);
+				resultScannerIgnoreListItemModel.NameItems = this.scannerModelsNameLocalizationProvider.GetFullName(matchingTrashGroup, matchingTrashDataSource, scannerIgnoreListItem.Name);
 			}
 
 			resultScannerIgnoreListItemModel.IsInvalid = false;

@@ -185,14 +185,14 @@ namespace Alvario.Modules.MyComputer.Core.ScannerChain
                 {
                     // A non-numeric AdditionalInfo throws here and lands in the catch, where the
                     // point is reported as failed.
-                    long value = Convert.ToInt64(trashPathRemain.AdditionalInfo);
+                    long sequenceNumber = Convert.ToInt64(trashPathRemain.AdditionalInfo);
                     if (!isFake)
                     {
                         // A point that is not removed lands in the catch, so it is reported as
                         // failed and not counted as cleaned.
-                        if (!restorePointUtilities.RemoveRestorePoint(value))
+                        if (!restorePointUtilities.RemoveRestorePoint(sequenceNumber))
                         {
-                            throw new InvalidOperationException($"Restore point {value} was not removed");
+                            throw new InvalidOperationException($"Restore point {sequenceNumber} was not removed");
                         }
                     }
                     else

@@ -60,12 +60,12 @@ namespace Alvario.Modules.MyComputer.FlashScanner.Factory
             return null;
         }
 
-        private IList<IProcessesBundleInfo> CreateProcessesBundles(IList<TrashGroupScannerResult> trashDataSourceScannerResults)
+        private IList<IProcessesBundleInfo> CreateProcessesBundles(IList<TrashGroupScannerResult> trashGroupScannerResults)
         {
             var processesBundles = new List<IProcessesBundleInfo>();
-            foreach (var bundleHolder in trashDataSourceScannerResults)
+            foreach (var trashGroupScannerResult in trashGroupScannerResults)
             {
-                processesBundles.AddRange(CreateProcessesBundles(bundleHolder));
+                processesBundles.AddRange(CreateProcessesBundles(trashGroupScannerResult));
             }
             return processesBundles;
         }

@@ -79,9 +79,9 @@ namespace Alvario.Modules.MyComputer.ViewModel.Factory
 			var trashPathRemains = trashPathScannerResults.SelectMany(trashPathScannerResult => trashPathScannerResult.TrashPathRemains).ToList();
 			if (allShown)
 			{
-				foreach (var trashPathScannerResult in trashPathRemains)
+				foreach (var trashPathRemain in trashPathRemains)
 				{
-					var trashPathRemainViewModel = new TrashPathRemainViewModel(trashPathScannerResult);
+					var trashPathRemainViewModel = new TrashPathRemainViewModel(trashPathRemain);
 					trashDataSourceScannerResultViewModel.AddTrashPathViewModel(trashPathRemainViewModel, false);
 				}
 			}
@@ -89,7 +89,7 @@ namespace Alvario.Modules.MyComputer.ViewModel.Factory
 			{
 				// When at least one path is hidden, every leftover is added with true instead of
 				// false.
-				foreach (var trashPathRemainViewModel in trashPathRemains.Select(trashPathScannerResult => new TrashPathRemainViewModel(trashPathScannerResult)))
+				foreach (var trashPathRemainViewModel in trashPathRemains.Select(trashPathRemain => new TrashPathRemainViewModel(trashPathRemain)))
 				{
 					trashDataSourceScannerResultViewModel.AddTrashPathViewModel(trashPathRemainViewModel, true);
 				}
