@@ -17,9 +17,7 @@ namespace Alvario.Modules.MyComputer.Converters
 
             if (value != null)
             {
-                double byteSize = 0;
-
-                byteSize = System.Convert.ToDouble(value);
+                double byteSize = System.Convert.ToDouble(value);
 
                 if (byteSize < 0)
                 {

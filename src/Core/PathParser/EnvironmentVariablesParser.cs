@@ -20,11 +20,10 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
         {
             get
             {
-                const Environment.SpecialFolder path = Environment.SpecialFolder.System;
                 // The system folder's root is taken as the system disc, so every fallback below is
                 // built on the drive Windows runs from; when the system cannot report it, the drive
                 // this program runs from stands in for it.
-                var systemFolder = Environment.GetFolderPath(path);
+                var systemFolder = Environment.GetFolderPath(Environment.SpecialFolder.System);
                 return Directory.GetDirectoryRoot(string.IsNullOrWhiteSpace(systemFolder) ? AppDomain.CurrentDomain.BaseDirectory : systemFolder);
             }
         }
@@ -113,8 +112,7 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
 
         public string SafeGetEnvironmentFolderPath(Environment.SpecialFolder folder)
         {
-            string userName = Environment.UserName;
-            return SafeGetEnvironmentFolderPath(folder, userName);
+            return SafeGetEnvironmentFolderPath(folder, Environment.UserName);
         }
 
         public string SafeGetEnvironmentFolderPath(Environment.SpecialFolder folder, string userName)
@@ -348,8 +346,7 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
                 // This folder is never passed through the user-name replacement.
                 case 1281250607:
                     {
-                        var path = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.CommonApplicationData);
-                        paths.Add(path);
+                        paths.Add(SafeGetEnvironmentFolderPath(Environment.SpecialFolder.CommonApplicationData));
                         break;
                     }
                 case 2276753387:
@@ -376,9 +373,7 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
                             break;
                         }
 
-                        var parentFullName = dir.Parent.FullName;
-
-                        paths.Add(parentFullName);
+                        paths.Add(dir.Parent.FullName);
                         break;
                     }
                 case 2642366748:
@@ -397,8 +392,7 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
                     {
                         // Can add any number of paths, including none, in which case the caller
                         // drops the pattern.
-                        IEnumerable<string> volumes = GetVolumeFound();
-                        paths.AddRange(volumes);
+                        paths.AddRange(GetVolumeFound());
                         break;
                     }
             }

@@ -26,9 +26,7 @@ namespace Alvario.Modules.MyComputer.Core.PathParser
 
             foreach (string pathWithPatterns in pathsWithPatterns)
             {
-                string path = pathWithPatterns;
-
-                foreach (string pattern in ExecuteSyntaxParsing(path))
+                foreach (string pattern in ExecuteSyntaxParsing(pathWithPatterns))
                 {
                     resultPathes.AddLast(pattern);
                 }

@@ -24,12 +24,10 @@ namespace Alvario.Modules.MyComputer.Core.ResultModels
 		/// </summary>
 		public TrashPathRemain(TrashPathScannerModel trashPathScannerModel)
 		{
-			var checkedTrashPathScannerModel = trashPathScannerModel;
-
 			if (trashPathScannerModel == null)
 				throw new ArgumentNullException($"{nameof(trashPathScannerModel)} был равен нулю.");
 
-			this.TrashPathScannerModel = checkedTrashPathScannerModel;
+			this.TrashPathScannerModel = trashPathScannerModel;
 			this.cleanFiles = new List<FileModel>();
 		}
 

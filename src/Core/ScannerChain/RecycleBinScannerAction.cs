@@ -146,7 +146,7 @@ namespace Alvario.Modules.MyComputer.Core.ScannerChain
                 {
                     // Deletes the scanned directory recursively. The return value and any
                     // exception are both discarded, so a failure here is not reported.
-                    bool answer = FileIOHelper.DeleteDirectory(trashPathScannerResult.TrashPath.DirectoryPath, true);
+                    FileIOHelper.DeleteDirectory(trashPathScannerResult.TrashPath.DirectoryPath, true);
                     // Refreshes the shell's recycle bin icon after the delete; a throw here is
                     // swallowed as well.
                     RecycleBinHelper.UpdateRecycleBinIcon();

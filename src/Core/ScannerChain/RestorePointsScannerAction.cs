@@ -114,23 +114,20 @@ namespace Alvario.Modules.MyComputer.Core.ScannerChain
             CancellationToken cancellationToken,
             PauseToken pauseToken)
         {
-            TrashPathScannerModel scannerModel = pathScannerModel;
             RestorePointUtilities restorePointUtilities = new RestorePointUtilities(Logger);
 
             // If the whole restore points directory is ignored, an empty result is returned and no
             // single point is listed.
             if (ScannerIgnoreListController.GetIsItemIgnored(restorePointUtilities.GetRestorePointsDirectory()))
             {
-                return new TrashPathScannerResult(scannerModel);
+                return new TrashPathScannerResult(pathScannerModel);
             }
 
             var restorePointsInfoList = restorePointUtilities.GetAllRestorePointsWithSize();
             // Keeps the newest restore point out of the result, so cleaning never offers the last
             // one for removal.
             restorePointsInfoList = restorePointUtilities.SkipLatestRestorePoints(restorePointsInfoList, 1);
-            List<RestorePointInfo> result = restorePointsInfoList.ToList();
-
-            return InitializeScanningResult(scannerModel, result);
+            return InitializeScanningResult(pathScannerModel, restorePointsInfoList.ToList());
         }
 
         private TrashPathScannerResult InitializeScanningResult(TrashPathScannerModel trashPathScannerModel,

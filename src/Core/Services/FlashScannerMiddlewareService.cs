@@ -37,8 +37,7 @@ namespace Alvario.Modules.MyComputer.Core.Services
 		/// </summary>
 		public async Task<ScannerResult> Scan(string userName, IEnumerable<TrashGroupScannerModel> trashGroupScannerModels, CancellationToken cancellationToken, PauseToken pauseToken)
 		{
-			ScannerResult scannerResult = await this.flashScannerCore.Scan(userName, trashGroupScannerModels.ToList(), cancellationToken, pauseToken);
-			return scannerResult;
+			return await this.flashScannerCore.Scan(userName, trashGroupScannerModels.ToList(), cancellationToken, pauseToken);
 		}
 
 		/// <summary>
@@ -47,14 +46,12 @@ namespace Alvario.Modules.MyComputer.Core.Services
 		/// </summary>
 		public async Task<CleanerResult> Clean(ScannerResult scannerResult, string userName, IFlashScannerInspector flashScannerInspector, bool isFake = false)
 		{
-			var cleanerResult = await this.flashScannerCore.Clean(userName, scannerResult, flashScannerInspector, isFake);
-			return cleanerResult;
+			return await this.flashScannerCore.Clean(userName, scannerResult, flashScannerInspector, isFake);
 		}
 
 		public async Task<ConsiderScannerResults> ConsiderScan(string userName, IEnumerable<TrashGroupScannerModel> trashGroupScannerModels, CancellationToken cancellationToken, PauseToken pauseToken)
 		{
-			var scanResult = await this.flashScannerCore.ConsiderScan(userName, trashGroupScannerModels.ToList(), cancellationToken, pauseToken);
-			return scanResult;
+			return await this.flashScannerCore.ConsiderScan(userName, trashGroupScannerModels.ToList(), cancellationToken, pauseToken);
 		}
 
 		/// <summary>
@@ -75,10 +72,7 @@ namespace Alvario.Modules.MyComputer.Core.Services
 			var trashGroups = new List<Infrastructure.MyComputer.FlashScanner.MetaData.TrashGroup>(trashGroupsTask.Result);
 			var trashDataSources = new List<Infrastructure.MyComputer.FlashScanner.MetaData.TrashDataSource>(trashDataSourcesTask.Result);
 
-			var mapper = new TrashItemsToScannerModelsMapper();
-			var trashGroupScannerModels = await mapper.MapTrashItemsToScannerModels(trashGroups, trashDataSources, cancellationToken, pauseToken);
-
-			return trashGroupScannerModels;
+			return await new TrashItemsToScannerModelsMapper().MapTrashItemsToScannerModels(trashGroups, trashDataSources, cancellationToken, pauseToken);
 		}
 	}
 }

@@ -38,8 +38,7 @@ namespace Alvario.Modules.MyComputer.Utilities.TrashGenerator.Generators.Directo
                 var tempDirs = new List<string>();
                 foreach (var dir in result)
                 {
-                    var res = this.ProcessToken(dir, pathToken, session);
-                    tempDirs.AddRange(res);
+                    tempDirs.AddRange(this.ProcessToken(dir, pathToken, session));
                 }
                 // If a segment produces nothing, every later segment has no input and the result
                 // is empty.
@@ -83,7 +82,7 @@ namespace Alvario.Modules.MyComputer.Utilities.TrashGenerator.Generators.Directo
                 // The directory is recorded before creation, so it stays listed even when
                 // CreateDirectory then fails.
                 session.AddGeneratedDirectory(dirToCreate);
-                var dir = Directory.CreateDirectory(dirToCreate);
+                Directory.CreateDirectory(dirToCreate);
             }
             catch(Exception ex)
             {
@@ -124,7 +123,7 @@ namespace Alvario.Modules.MyComputer.Utilities.TrashGenerator.Generators.Directo
                     }
 
                     session.AddGeneratedDirectory(pathToCreate);
-                    var newDirInfo = Directory.CreateDirectory(pathToCreate);
+                    Directory.CreateDirectory(pathToCreate);
                     createdPaths.Add(pathToCreate);
                 }
                 catch(Exception ex)
@@ -181,7 +180,7 @@ namespace Alvario.Modules.MyComputer.Utilities.TrashGenerator.Generators.Directo
                 }
 
                 session.AddGeneratedDirectory(pathToCreate);                
-                var dir = Directory.CreateDirectory(pathToCreate);
+                Directory.CreateDirectory(pathToCreate);
                 return pathToCreate;
                 
             }
